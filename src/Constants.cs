@@ -1,0 +1,9 @@
+/*
+ * Declares a scene singleton component with no fields or methods.
+ */
+using UnityEngine;
+
+public class Constants : SingletonMonoBehaviour<Constants>
+{
+	
+}

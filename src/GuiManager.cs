@@ -1,0 +1,8 @@
+/*
+ * Concrete GuiManager closing GuiManagerBase over itself; adds no members.
+ */
+using UnityEngine;
+
+public class GuiManager : GuiManagerBase<GuiManager>
+{
+}
