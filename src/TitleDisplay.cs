@@ -10,8 +10,8 @@ using DG.Tweening.Core;
 
 public class TitleDisplay : SingletonMonoBehaviour<TitleDisplay>
 {
-    public Ease showEase;
-    public Ease hideEase;
+    public DG.Tweening.Ease showEase;
+    public DG.Tweening.Ease hideEase;
     public float startValueX = 20f;
     public float startDelay = 0.5f;
     public float startAndEndTime = 1.0f;

@@ -1,0 +1,10 @@
+/*
+ * The easing curves that Ease.ChangeFloat knows.
+ */
+public enum EaseType
+{
+    Linear,
+    QuadIn,
+    QuadOut,
+    QuadInOut
+}
