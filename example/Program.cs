@@ -71,9 +71,9 @@ public static class Program
             foreach (var button in Object.FindObjectOfType<LevelButtonGenerator>().GetComponentsInChildren<Button>())
             {
                 var point = UnityEngine.Camera.main.WorldToScreenPoint(button.transform.position);
-                text.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0}: {1} [{2}{3}{4}] click {5:0} {6:0}",
-                    button.textLevel[0].text, button.textTitle[0].text, button.GetComponent<SpriteRenderer>().sharedMaterial.name,
-                    button.glows[0].activeSelf ? ", glowing" : "", button.Hover ? ", hovered" : "", point.x, point.y));
+                var look = new[] { button.GetComponent<SpriteRenderer>().sharedMaterial == button.notHoveredMaterialDone ? "done" : null, button.glows[0].activeSelf ? "glowing" : null, button.Hover ? "hovered" : null };
+                text.AppendLine(string.Format(CultureInfo.InvariantCulture, "{0}: {1} [{2}] click {3:0} {4:0}",
+                    button.textLevel[0].text, button.textTitle[0].text, string.Join(", ", look.Where(l => l != null)), point.x, point.y));
             }
             return text.ToString();
         }

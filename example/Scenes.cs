@@ -74,7 +74,7 @@ public static class Scenes
         generator.buttonPrefab = button;
     }
 
-    private static void BuildGame()
+    public static void BuildGame()
     {
         Camera();
         Sfx();
