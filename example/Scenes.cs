@@ -136,7 +136,7 @@ public static class Scenes
         camera.transform.position = new Vector3(0, 0, -10);
     }
 
-    private static void Sfx()
+    public static void Sfx()
     {
         var sfx = new GameObject("SfxManager").AddComponent<SfxManager>();
         foreach (var field in typeof(SfxManager).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic))
