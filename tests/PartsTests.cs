@@ -17,24 +17,15 @@ public class PartsTests : EngineTest
         OpenEmptyScene();
     }
 
-    /// <summary>Adds the component to a new object, lets the test set its fields as the inspector would, then wakes it.</summary>
-    private static T Add<T>(Action<T> setup = null) where T : Component
+    /// <summary>Adds the component to a new object (or prefab), lets the test set its fields as the inspector would, then wakes it.</summary>
+    private static T Add<T>(Action<T> setup = null, bool prefab = false) where T : Component
     {
         var gameObject = new GameObject(typeof(T).Name);
         gameObject.SetActive(false);
         var component = gameObject.AddComponent<T>();
         setup?.Invoke(component);
-        gameObject.SetActive(true);
-        return component;
-    }
-
-    private static GamepadInput Prefab<T>(Action<T> setup = null) where T : GamepadInput
-    {
-        var gameObject = new GameObject(typeof(T).Name);
-        gameObject.SetActive(false);
-        var component = gameObject.AddComponent<T>();
-        setup?.Invoke(component);
-        EngineHost.MarkPrefab(gameObject);
+        if (prefab)
+            EngineHost.MarkPrefab(gameObject);
         gameObject.SetActive(true);
         return component;
     }
@@ -182,10 +173,10 @@ public class PartsTests : EngineTest
     public void ChooseGamepadInputPicksPerPlatformAndMixesSeveral()
     {
         Application.platform = RuntimePlatform.WindowsPlayer;
-        var keyboard = Prefab<GamepadInputKeyboard>(SpaceIsButtonAOfPadOne);
+        GamepadInput keyboard = Add<GamepadInputKeyboard>(SpaceIsButtonAOfPadOne, true);
         var windows = Add<ChooseGamepadInput>(c =>
         {
-            Set(c, "windowsNativePrefabs", new[] { Prefab<GamepadInputXInput>() });
+            Set(c, "windowsNativePrefabs", new GamepadInput[] { Add<GamepadInputXInput>(prefab: true) });
             Set(c, "defaultInputPrefabs", new[] { keyboard });
         });
         Assert.IsType<GamepadInputXInput>(windows.GamepadInput);
@@ -199,7 +190,7 @@ public class PartsTests : EngineTest
         Debug.isDebugBuild = true;
         var debug = Add<ChooseGamepadInput>(c =>
         {
-            Set(c, "defaultInputPrefabs", new[] { Prefab<GamepadInputXInput>() });
+            Set(c, "defaultInputPrefabs", new GamepadInput[] { Add<GamepadInputXInput>(prefab: true) });
             Set(c, "debugInputPrefabs", new[] { keyboard });
         });
         EngineHost.HoldKeys(new[] { KeyCode.Space });
