@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>Captures what the stand-ins print and gives each test its own PlayerPrefs file and platform.</summary>
@@ -30,6 +31,14 @@ public abstract class EngineTest : IDisposable
         output.GetStringBuilder().Clear();
         return printed;
     }
+
+    private static FieldInfo Field(object target, string name) =>
+        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+
+    /// <summary>Sets a serialized field, private ones included, as the inspector does.</summary>
+    protected static void Set(object target, string name, object value) => Field(target, name).SetValue(target, value);
+
+    protected static object Get(object target, string name) => Field(target, name).GetValue(target);
 
     /// <summary>Runs an empty scene that the test fills.</summary>
     protected static void OpenEmptyScene()

@@ -283,7 +283,7 @@ public class GameTests : GameTest
 
         Step("page 42|Tester|abc");
         var kongregate = Kongregate.Instance;
-        Assert.Equal("Tester", typeof(Kongregate).GetField("username", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(kongregate));
+        Assert.Equal("Tester", Get(kongregate, "username"));
     }
 
     [Fact]

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Assets.Scripts.Pathfinding;
 using UnityEngine;
 using XInputDotNetPure;
@@ -29,13 +28,6 @@ public class PartsTests : EngineTest
         gameObject.SetActive(true);
         return component;
     }
-
-    private static FieldInfo Field(object target, string name) =>
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-
-    private static void Set(object target, string name, object value) => Field(target, name).SetValue(target, value);
-
-    private static object Get(object target, string name) => Field(target, name).GetValue(target);
 
     private static void SpaceIsButtonAOfPadOne(GamepadInputKeyboard keyboard)
     {
