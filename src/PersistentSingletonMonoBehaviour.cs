@@ -4,22 +4,8 @@
  */
 using UnityEngine;
 
-public class PersistentSingletonMonoBehaviour<T> : MonoBehaviourBase where T : PersistentSingletonMonoBehaviour<T>
+public class PersistentSingletonMonoBehaviour<T> : SingletonMonoBehaviour<T> where T : PersistentSingletonMonoBehaviour<T>
 {
-    private static T instance;
-
-    public static T Instance
-    {
-        get
-        {
-            if (instance == null)
-            {
-                instance = FindObjectOfType<T>();
-            }
-            return instance;
-        }
-    }
-
     protected virtual void Awake()
     {
         if (Instance != this)
