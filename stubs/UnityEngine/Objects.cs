@@ -216,8 +216,6 @@ namespace UnityEngine
 
         public Transform root => parentValue == null ? this : parentValue.root;
 
-        public int childCount => children.Count;
-
         public Transform GetChild(int index) => children[index];
 
         public void SetParent(Transform newParent, bool worldPositionStays = true)

@@ -22,11 +22,9 @@ namespace UnityEngine
 
         public WWW(string url, WWWForm form)
         {
-            this.url = url;
             task = Post(url, form);
         }
 
-        public string url { get; }
         public bool isDone => task.IsCompleted;
         public string text { get; private set; } = "";
         public string error { get; private set; }
