@@ -21,7 +21,12 @@ public static class UnityHelper
     public static Rect GetTextRect(Font font, float fontSize, string text, Vector2 position, Vector2 relativeAnchor)
     {
         SetFont(font, fontSize);
-        var size = GUI.skin.label.CalcSize(new GUIContent(text));
+        return AnchoredRect(GUI.skin.label, text, position, relativeAnchor);
+    }
+
+    private static Rect AnchoredRect(GUIStyle style, string text, Vector2 position, Vector2 relativeAnchor)
+    {
+        var size = style.CalcSize(new GUIContent(text));
         return new Rect(position.x - size.x * relativeAnchor.x, position.y - size.y * relativeAnchor.y, size.x, size.y);
     }
 
@@ -31,9 +36,8 @@ public static class UnityHelper
         style.alignment = alignment == TextAlignment.Left ? TextAnchor.UpperLeft : alignment == TextAlignment.Center ? TextAnchor.UpperCenter : TextAnchor.UpperRight;
         style.wordWrap = wordWrap;
         style.richText = richText;
-        var size = style.CalcSize(new GUIContent(text));
         GUI.color = color;
-        GUI.Label(new Rect(position.x - size.x * relativeAnchor.x, position.y - size.y * relativeAnchor.y, size.x, size.y), text, style);
+        GUI.Label(AnchoredRect(style, text, position, relativeAnchor), text, style);
     }
 
     /// <summary>
