@@ -19,11 +19,13 @@ public class IntroductionText : MonoBehaviour
 	
 	public void Show()
 	{
+		StopAllCoroutines();
 		StartCoroutine(ShowText());
 	}
 	
 	public void Hide()
 	{
+		StopAllCoroutines();
 		StartCoroutine(HideText());
 	}
 	

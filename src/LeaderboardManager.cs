@@ -211,7 +211,7 @@ public class LeaderboardManager : SingletonMonoBehaviour<LeaderboardManager>
             }
         }
 
-        return scoreEntries.Last().Placing + 1;
+        return scoreEntries.Count + 1;
     }
 
     /// <summary>

@@ -60,6 +60,10 @@ public class Triangle : MonoBehaviour
     /// </summary>
     public void UpdateMesh()
     {
+        if (mesh != null)
+        {
+            DestroyImmediate(mesh);
+        }
         mesh = new Mesh();
         mesh.name = "Generated Triangle Mesh";
         mesh.hideFlags = HideFlags.HideInHierarchy | HideFlags.DontSaveInEditor | HideFlags.NotEditable;
@@ -73,7 +77,7 @@ public class Triangle : MonoBehaviour
         for (int i = 0; i < vertices.Length; i++)
         {
             colors[i] = Color.white;
-            normals[i] = transform.TransformDirection(normal);
+            normals[i] = normal;
         }
 
         //Find the midpoint of the points

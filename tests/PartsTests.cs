@@ -292,6 +292,12 @@ public class PartsTests : EngineTest
         Assert.InRange(material.color.a, 0.3f, 0.7f);
         EngineHost.Frames(40);
         Assert.Equal(0, material.color.a);
+
+        intro.Show();
+        EngineHost.Frames(100);
+        intro.Hide();
+        EngineHost.Frames(300);
+        Assert.Equal(0, material.color.a);
     }
 
     [Fact]
@@ -382,6 +388,7 @@ public class PartsTests : EngineTest
         var triangle = Add<Triangle>(t =>
         {
             t.gameObject.AddComponent<MeshCollider>();
+            t.transform.localRotation = Quaternion.Euler(0, 90, 0);
             Set(t, "points", new[] { new Vector3(0, 0), new Vector3(3, 0), new Vector3(0, 3) });
         });
         var mesh = triangle.GetComponent<MeshFilter>().mesh;

@@ -222,6 +222,8 @@ namespace UnityEngine
         {
             foreach (var state in coroutines.ToList())
             {
+                if (!coroutines.Contains(state))
+                    continue;
                 if (state.owner == null || !state.owner.gameObject.activeInHierarchy)
                     coroutines.Remove(state);
                 else if (state.startFrame < Time.frameCount && Ready(state) && !Advance(state))
