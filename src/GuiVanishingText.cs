@@ -1,4 +1,3 @@
-using System.Runtime.InteropServices;
 using UnityEngine;
 
 public class GuiVanishingText
@@ -19,7 +18,7 @@ public class GuiVanishingText
 	private int outlineStrength;
 	private Color outlineColor;
 	
-	public GuiVanishingText(string text, Vector2 position, Vector2 relativeAnchor, Color color, Font font, float fontSize, float timeTillVanish, float vanishTime, [Optional, DefaultParameterValue(TextAlignment.Left)] TextAlignment alignment)
+	public GuiVanishingText(string text, Vector2 position, Vector2 relativeAnchor, Color color, Font font, float fontSize, float timeTillVanish, float vanishTime, TextAlignment alignment = TextAlignment.Left)
 	{
 		this.text = text;
 		this.position = position;
@@ -35,7 +34,7 @@ public class GuiVanishingText
 		Vanished = false;
 	}
 	
-	public GuiVanishingText(string text, Vector2 position, Vector2 relativeAnchor, Color color, int outlineStrength, Color outlineColor, Font font, float fontSize, float timeTillVanish, float vanishTime, [Optional, DefaultParameterValue(TextAlignment.Left)] TextAlignment alignment) : this(text, position, relativeAnchor, color, font, fontSize, timeTillVanish, vanishTime, alignment)
+	public GuiVanishingText(string text, Vector2 position, Vector2 relativeAnchor, Color color, int outlineStrength, Color outlineColor, Font font, float fontSize, float timeTillVanish, float vanishTime, TextAlignment alignment = TextAlignment.Left) : this(text, position, relativeAnchor, color, font, fontSize, timeTillVanish, vanishTime, alignment)
 	{
 		this.outlineStrength = outlineStrength;
 		this.outlineColor = outlineColor;
