@@ -28,7 +28,7 @@ public class LevelButtonGenerator : MonoBehaviourBase
 
     void Awake()
     {
-        int lines = Mathf.CeilToInt(((float)buttonDataList.Length) / ((float)buttonsPerLine));
+        int lines = Mathf.CeilToInt((float)buttonDataList.Length / buttonsPerLine);
         // buttonsPerLine must be positive. With 5 buttons, 3 per line and offset (2, -1.5), lines
         // is 2 and start is (-2, 0.75); button 4 then has lineIndex 1 and index 1 and lands at (0,
         // -0.75).

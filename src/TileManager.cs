@@ -170,7 +170,6 @@ public class TileManager : SingletonMonoBehaviour<TileManager> {
 			playerTile.transform.parent = transform;
 			playerTile.name = "PlayerTile #" + (i + 1);
 			// place to start position
-			var playerStartPosition = this.playerStartPosition;
 			playerTile.Tile.SetPosition((int)playerStartPosition.x, (int)playerStartPosition.y);
 			// small offset for intro
 			playerTile.transform.GetChild(0).SetLocalPosition(z: -1 + (i * 0.1f));
