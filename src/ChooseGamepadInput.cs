@@ -52,31 +52,30 @@ public class ChooseGamepadInput : SingletonMonoBehaviour<ChooseGamepadInput>
 
         inputs.AddRange(sharedInputPrefabs);
 
-        var gameObjects = new List<GamepadInput>();
+        var gamepadInputs = new List<GamepadInput>();
 
         foreach(var input in inputs)
         {
-            var gameObject = (GameObject)Instantiate(input.gameObject);
-            gameObjects.Add(gameObject.GetComponent<GamepadInput>());
+            var inputObject = (GameObject)Instantiate(input.gameObject);
+            gamepadInputs.Add(inputObject.GetComponent<GamepadInput>());
         }
 
         if(Debug.isDebugBuild)
         {
             foreach (var input in debugInputPrefabs)
             {
-                var gameObject = (GameObject)Instantiate(input.gameObject);
-                gameObjects.Add(gameObject.GetComponent<GamepadInput>());
+                var inputObject = (GameObject)Instantiate(input.gameObject);
+                gamepadInputs.Add(inputObject.GetComponent<GamepadInput>());
             }
         }
 
-        if (gameObjects.Count == 1)
-            GamepadInput = gameObjects[0];
+        if (gamepadInputs.Count == 1)
+            GamepadInput = gamepadInputs[0];
         else
         {
-            // Here gameObject is this component's own object, not the loop variable of the same
-            // name. With zero sources the mixer is empty and reports nothing pressed.
+            // With zero sources the mixer is empty and reports nothing pressed.
             var gamepadInputMixer = gameObject.AddComponent<GamepadInputMixer>();
-            gamepadInputMixer.Initialize(gameObjects.ToArray());
+            gamepadInputMixer.Initialize(gamepadInputs.ToArray());
             GamepadInput = gamepadInputMixer;
         }
     }

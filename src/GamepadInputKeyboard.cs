@@ -28,37 +28,37 @@ public class GamepadInputKeyboard : GamepadInput
     {
         // Subtracting 1 maps pad 1 to element 0. The lookup cannot miss a button, because
         // Initialize fills all eight.
-        return Input.GetKey(keyboardAssignmentGamepads[gamepadIndex - 1].buttonToIndex[button]);
+        return Input.GetKey(keyboardAssignmentGamepads[gamepadIndex - 1].buttonToKeyCode[button]);
     }
 
     public override bool GetButtonDown(int gamepadIndex, GamepadInput.Button button)
     {
-        return Input.GetKeyDown(keyboardAssignmentGamepads[gamepadIndex - 1].buttonToIndex[button]);
+        return Input.GetKeyDown(keyboardAssignmentGamepads[gamepadIndex - 1].buttonToKeyCode[button]);
     }
 
     public override bool GetButtonUp(int gamepadIndex, GamepadInput.Button button)
     {
-        return Input.GetKeyUp(keyboardAssignmentGamepads[gamepadIndex - 1].buttonToIndex[button]);
+        return Input.GetKeyUp(keyboardAssignmentGamepads[gamepadIndex - 1].buttonToKeyCode[button]);
     }
 
     public override bool GetButton(GamepadInput.Button button)
     {
-        return Input.GetKey(keyboardAssignmentNoSpecificGamepad.buttonToIndex[button]);
+        return Input.GetKey(keyboardAssignmentNoSpecificGamepad.buttonToKeyCode[button]);
     }
 
     public override bool GetButtonDown(GamepadInput.Button button)
     {
-        return Input.GetKeyDown(keyboardAssignmentNoSpecificGamepad.buttonToIndex[button]);
+        return Input.GetKeyDown(keyboardAssignmentNoSpecificGamepad.buttonToKeyCode[button]);
     }
 
     public override bool GetButtonUp(GamepadInput.Button button)
     {
-        return Input.GetKeyUp(keyboardAssignmentNoSpecificGamepad.buttonToIndex[button]);
+        return Input.GetKeyUp(keyboardAssignmentNoSpecificGamepad.buttonToKeyCode[button]);
     }
 
     public override float GetAxis(int gamepadIndex, GamepadInput.Axis axis)
     {
-        var axisName = keyboardAssignmentGamepads[gamepadIndex - 1].axisToIndex[axis];
+        var axisName = keyboardAssignmentGamepads[gamepadIndex - 1].axisToName[axis];
         // An empty axis name means this pad has no such axis, so 0 is returned instead of querying
         // Input.GetAxis with an empty name.
         return axisName.Length == 0 ? 0 : Input.GetAxis(axisName);
@@ -115,8 +115,8 @@ public class GamepadInputKeyboard : GamepadInput
         [SerializeField]
         string axisTrigger;
 
-        public Dictionary<GamepadInput.Button, KeyCode> buttonToIndex { get; private set; }
-        public Dictionary<GamepadInput.Axis, string> axisToIndex { get; private set; }
+        public Dictionary<GamepadInput.Button, KeyCode> buttonToKeyCode { get; private set; }
+        public Dictionary<GamepadInput.Axis, string> axisToName { get; private set; }
         
         /// <summary>
         /// Rebuilds both dictionaries from scratch and covers every Button and Axis value, so a
@@ -124,23 +124,23 @@ public class GamepadInputKeyboard : GamepadInput
         /// </summary>
         public void Initialize()
         {
-            buttonToIndex = new Dictionary<GamepadInput.Button, KeyCode>();
-            axisToIndex = new Dictionary<GamepadInput.Axis, string>();
+            buttonToKeyCode = new Dictionary<GamepadInput.Button, KeyCode>();
+            axisToName = new Dictionary<GamepadInput.Axis, string>();
 
-            buttonToIndex[GamepadInput.Button.A] = buttonA;
-            buttonToIndex[GamepadInput.Button.B] = buttonB;
-            buttonToIndex[GamepadInput.Button.X] = buttonX;
-            buttonToIndex[GamepadInput.Button.Y] = buttonY;
-            buttonToIndex[GamepadInput.Button.Start] = buttonStart;
-            buttonToIndex[GamepadInput.Button.Back] = buttonBack;
-            buttonToIndex[GamepadInput.Button.LeftBack] = buttonLeftBack;
-            buttonToIndex[GamepadInput.Button.RightBack] = buttonRightBack;
+            buttonToKeyCode[GamepadInput.Button.A] = buttonA;
+            buttonToKeyCode[GamepadInput.Button.B] = buttonB;
+            buttonToKeyCode[GamepadInput.Button.X] = buttonX;
+            buttonToKeyCode[GamepadInput.Button.Y] = buttonY;
+            buttonToKeyCode[GamepadInput.Button.Start] = buttonStart;
+            buttonToKeyCode[GamepadInput.Button.Back] = buttonBack;
+            buttonToKeyCode[GamepadInput.Button.LeftBack] = buttonLeftBack;
+            buttonToKeyCode[GamepadInput.Button.RightBack] = buttonRightBack;
 
-            axisToIndex[GamepadInput.Axis.PrimaryX] = axisPrimaryX;
-            axisToIndex[GamepadInput.Axis.PrimaryY] = axisPrimaryY;
-            axisToIndex[GamepadInput.Axis.SecondaryX] = axisSecondaryX;
-            axisToIndex[GamepadInput.Axis.SecondaryY] = axisSecondaryY;
-            axisToIndex[GamepadInput.Axis.Trigger] = axisTrigger;
+            axisToName[GamepadInput.Axis.PrimaryX] = axisPrimaryX;
+            axisToName[GamepadInput.Axis.PrimaryY] = axisPrimaryY;
+            axisToName[GamepadInput.Axis.SecondaryX] = axisSecondaryX;
+            axisToName[GamepadInput.Axis.SecondaryY] = axisSecondaryY;
+            axisToName[GamepadInput.Axis.Trigger] = axisTrigger;
         }
     }
 }
