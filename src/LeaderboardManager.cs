@@ -165,10 +165,10 @@ public class LeaderboardManager : SingletonMonoBehaviour<LeaderboardManager>
         var scoreEntries = new List<ScoreEntry>();
         foreach (XmlNode item in scoreNodes)
         {
-            XmlNode character = item.FirstChild;
+            XmlNode scoreNode = item.FirstChild;
             var username = item.GetAttributeString("username");
-            var score = character.GetAttributeInt("score");
-            var createdString = character.GetAttributeString("created");
+            var score = scoreNode.GetAttributeInt("score");
+            var createdString = scoreNode.GetAttributeString("created");
             // Invariant formatting makes the created date parse the same under any machine locale.
             var date = DateTime.Parse(createdString, DateTimeFormatInfo.InvariantInfo);
 

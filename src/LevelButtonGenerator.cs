@@ -30,15 +30,15 @@ public class LevelButtonGenerator : MonoBehaviourBase
     {
         int lines = Mathf.CeilToInt((float)buttonDataList.Length / buttonsPerLine);
         // buttonsPerLine must be positive. With 5 buttons, 3 per line and offset (2, -1.5), lines
-        // is 2 and start is (-2, 0.75); button 4 then has lineIndex 1 and index 1 and lands at (0,
-        // -0.75).
+        // is 2 and start is (-2, 0.75); button 4 then has indexInLine 1 and lineIndex 1 and lands
+        // at (0, -0.75).
         var start = new Vector2(-buttonOffset.x * (buttonsPerLine - 1) / 2.0f, -buttonOffset.y * (lines - 1) / 2.0f);
 
         for (int i = 0; i < buttonDataList.Length; i++)
         {
             var data = buttonDataList[i];
-            int lineIndex = i % buttonsPerLine;
-            int index = i / buttonsPerLine;
+            int indexInLine = i % buttonsPerLine;
+            int lineIndex = i / buttonsPerLine;
 
             var newButton = InstantiatePrefab(buttonPrefab);
             newButton.GetComponent<SpriteRenderer>().sprite = data.sprite;
@@ -48,7 +48,7 @@ public class LevelButtonGenerator : MonoBehaviourBase
             newButton.SetTitle(data.title);
 
             newButton.transform.parent = transform;
-            newButton.transform.localPosition = start + new Vector2(buttonOffset.x * lineIndex, buttonOffset.y * index);
+            newButton.transform.localPosition = start + new Vector2(buttonOffset.x * indexInLine, buttonOffset.y * lineIndex);
             newButton.transform.localScale = Vector3.one;
         }
     }

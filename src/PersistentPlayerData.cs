@@ -64,7 +64,7 @@ public class PersistentPlayerData : PersistentSingletonMonoBehaviour<PersistentP
     public int LevelDoneAmount
     {
         get {
-            return levelNames.Count(i => IsLevelDone(i));
+            return levelNames.Count(levelName => IsLevelDone(levelName));
         }
     }
 }
